@@ -1,0 +1,8 @@
+namespace GlobalIndex.Library.Search
+{
+    public enum GlobalIndexSearchMode
+    {
+        TopDocs,
+        TopFieldDocs
+    }
+}

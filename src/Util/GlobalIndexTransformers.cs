@@ -1,0 +1,77 @@
+using GlobalIndex.Library.Reader;
+using GlobalIndex.Library.Search;
+using Lucene.Net.Documents;
+using Lucene.Net.Search;
+
+namespace GlobalIndex.Library.Util
+{
+    public static class GlobalIndexTransformers
+    {
+        public static GlobalIndexSearchResult Transform(TopFieldDocs topFieldDocs)
+        {
+            GlobalIndexSearchResult globalIndexSearchResult = null;
+
+            if (topFieldDocs is object && topFieldDocs.ScoreDocs is object)
+            {
+                globalIndexSearchResult = new GlobalIndexSearchResult(topFieldDocs.TotalHits);
+                GlobalIndexReader reader = new GlobalIndexReader();
+
+                foreach (ScoreDoc hit in topFieldDocs.ScoreDocs)
+                {
+                    GlobalIndexDocument luceneDoc = new GlobalIndexDocument(reader.GetDocument(hit.Doc));
+                    GlobalIndexSearchResultItem globalIndexSearchResultItem = Transform(luceneDoc, GlobalIndexResultScorer.score(topFieldDocs.MaxScore, hit.Score));
+                    globalIndexSearchResult.AddResultItem(globalIndexSearchResultItem);
+                }
+                reader.Close();
+            }
+
+            return globalIndexSearchResult;
+        }
+
+        public static GlobalIndexSearchResult Transform(TopDocs topDocs)
+        {
+            GlobalIndexSearchResult globalIndexSearchResult = new GlobalIndexSearchResult(0);
+
+            if (topDocs is object && topDocs.ScoreDocs is object)
+            {
+                globalIndexSearchResult.TotalResults = topDocs.TotalHits;
+                GlobalIndexReader reader = new GlobalIndexReader();
+
+                foreach (ScoreDoc hit in topDocs.ScoreDocs)
+                {
+                    GlobalIndexDocument luceneDoc = new GlobalIndexDocument(reader.GetDocument(hit.Doc));
+                    GlobalIndexSearchResultItem globalIndexSearchResultItem = Transform(luceneDoc, GlobalIndexResultScorer.score(topDocs.MaxScore, hit.Score));
+                    globalIndexSearchResult.AddResultItem(globalIndexSearchResultItem);
+                }
+                reader.Close();
+            }
+
+            return globalIndexSearchResult;
+        }
+
+        private static GlobalIndexSearchResultItem Transform(GlobalIndexDocument document, float score)
+        {
+            GlobalIndexSearchResultItem globalIndexSearchResultItem = null;
+
+            if (document is object)
+            {
+                globalIndexSearchResultItem = new GlobalIndexSearchResultItem()
+                {
+                    NieId = document.GetField(GlobalIndexFields.NIEId).StringValue,
+                    Reference = document.GetField(GlobalIndexFields.Reference).StringValue,
+                    Description = document.GetField(GlobalIndexFields.Description).StringValue,
+                    CreationDate = document.GetField(GlobalIndexFields.CreationDate).StringValue,
+                    Type = document.GetField(GlobalIndexFields.Type).StringValue,
+                    State = document.GetField(GlobalIndexFields.State).StringValue,
+                    Package = document.GetField(GlobalIndexFields.Package).StringValue,
+                    Score = GlobalIndexResultScorer.roundedUpScore(score),
+                    NieClassName = document.GetField(GlobalIndexFields.NIEClassName).StringValue,
+                    SystemId = document.GetField(GlobalIndexFields.SystemId).StringValue,
+                    UserResponsible = document.GetField(GlobalIndexFields.UserResponsible).StringValue
+                };
+            }
+
+            return globalIndexSearchResultItem;
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace GlobalIndex.Library.Util
+{
+    public enum StopWordsLanguage
+    {
+        All,
+        Es,
+        En,
+        Pt
+    }
+}

@@ -1,0 +1,8 @@
+namespace GlobalIndex.Library.Util
+{
+	public enum SupportedExtensions
+	{
+		xml, pdf, doc, docx, notSupported
+	}
+
+}
