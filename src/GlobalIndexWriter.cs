@@ -1,7 +1,7 @@
 using Lucene.Net.Index;
 using GlobalIndex.Library.Util;
 using System.IO;
-using Vortal.CommonLibrary.Helpers;
+using Fenlalio.CommonLibrary.Helpers;
 using System;
 using GlobalIndex.Library.Configuration;
 using GlobalIndex.Library.Index;

@@ -3,6 +3,7 @@ using System.IO;
 using Lucene.Net.Analysis;
 using Lucene.Net.Analysis.Standard;
 using Lucene.Net.Util;
+using Version = Lucene.Net.Util.Version;
 
 namespace GlobalIndex.Library.Analysis
 {

@@ -8,7 +8,7 @@ using GlobalIndex.Library.Analysis;
 using GlobalIndex.Library.Exceptions;
 using Lucene.Net.Analysis.Tokenattributes;
 using GlobalIndex.Library.Util;
-using Vortal.CommonLibrary.Helpers;
+using Fenlalio.CommonLibrary.Helpers;
 using Lucene.Net.Analysis.Standard;
 
 

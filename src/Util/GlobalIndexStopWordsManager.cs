@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Xml;
 
-using Fenlalio.CommonLibrary.Common;
-
 using GlobalIndex.Library.Configuration;
 using GlobalIndex.Library.Exceptions;
 using System.IO;
