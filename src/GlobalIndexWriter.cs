@@ -125,10 +125,9 @@ namespace GlobalIndex.Library
             catch (Exception ex)
             {
                 LogHelper.Instance.Error(string.Format("Catched an IO error! The searcher will be reseted and started again.\nMessage: {0}", ex.Message));
-                // Here the add is retried on the writer that just failed, and the writer is reset
-                // only afterwards.
-                _globalIndexWriter.AddDocument(documentToIndex.GetDocument());
+
                 ResetIndexer();
+                _globalIndexWriter.AddDocument(documentToIndex.GetDocument());
             }
         }
 

@@ -141,6 +141,13 @@ namespace GlobalIndex.Library.Analysis
             this._termAttribute.SetTermBuffer(this._invalidTerm, termStart, termLenght);
             this._offsetAttribute.SetOffset(this._invalidTermStartOffset + termStart, this._invalidTermStartOffset + termStart + termLenght);
 
+            // Pieces after the first, the last one too, are given a position increment of 1, so
+            // each lands at its own position.
+            if (this._currentTermInvalidIndexesIndex > 0)
+            {
+                this._positionIncrementAttribute.PositionIncrement = 1;
+            }
+
             if (this._termInvalidIndexes.Count == this._currentTermInvalidIndexesIndex)
             {
                 // After the last piece, the state is reset so the next call reads a fresh token
@@ -154,13 +161,6 @@ namespace GlobalIndex.Library.Analysis
             }
             else
             {
-                // Pieces after the first are given a position increment of 1, so each lands at its
-                // own position.
-                if (this._currentTermInvalidIndexesIndex > 0)
-                {
-                    this._positionIncrementAttribute.PositionIncrement = 1;
-                }
-
                 this._currentTermInvalidIndexesIndex++;
             }
 

@@ -1,10 +1,13 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Text;
 using System.Xml;
 using System.Xml.XPath;
 using DocumentFormat.OpenXml.Packaging;
+using DocumentFormat.OpenXml.Wordprocessing;
 using GlobalIndex.Library.Exceptions;
+using OpenMcdf;
 using org.pdfbox.pdmodel;
 using org.pdfbox.util;
 
@@ -145,12 +148,64 @@ namespace GlobalIndex.Library.Util
         }
 
         /// <summary>
-        /// Always throws, so files with the "doc" extension pass the constructor but fail at parse
-        /// time.
+        /// Reads the main text of a Word 97-2003 document through its piece table. Paragraph marks
+        /// and other control characters become spaces.
         /// </summary>
         private string DocParser()
         {
-            throw new ToDoException("GlobalIndexDocumentParser.DocParser");
+            StringBuilder content = new StringBuilder();
+
+            using (RootStorage document = RootStorage.OpenRead(_filePath))
+            {
+                byte[] wordDocument = ReadDocStream(document, "WordDocument");
+                // The FIB: fWhichTblStm (bit 9 of the flags at 0x0A) names the table stream; the
+                // counts csw and cslw place ccpText and the fcClx pair (the 34th of FibRgFcLcb97).
+                bool tableOne = (BitConverter.ToUInt16(wordDocument, 0x0A) & 0x0200) != 0;
+                int fibRgLw = 0x22 + BitConverter.ToUInt16(wordDocument, 0x20) * 2 + 2;
+                int ccpText = BitConverter.ToInt32(wordDocument, fibRgLw + 12);
+                int fibRgFcLcb = fibRgLw + BitConverter.ToUInt16(wordDocument, fibRgLw - 2) * 4 + 2;
+                int fcClx = BitConverter.ToInt32(wordDocument, fibRgFcLcb + 33 * 8);
+                byte[] table = ReadDocStream(document, tableOne ? "1Table" : "0Table");
+
+                // The Clx: property entries (0x01) come first, then the piece table (0x02): n + 1
+                // character positions followed by n piece descriptors of 8 bytes.
+                int position = fcClx;
+                while (table[position] == 0x01)
+                {
+                    position += 3 + BitConverter.ToInt16(table, position + 1);
+                }
+                int pieceCount = (BitConverter.ToInt32(table, position + 1) - 4) / 12;
+                int pieceTable = position + 5;
+
+                for (int piece = 0; piece < pieceCount; piece++)
+                {
+                    int cpStart = BitConverter.ToInt32(table, pieceTable + piece * 4);
+                    int cpEnd = Math.Min(BitConverter.ToInt32(table, pieceTable + (piece + 1) * 4), ccpText);
+                    if (cpStart >= cpEnd)
+                    {
+                        break;
+                    }
+
+                    // fc: bit 30 set means 8-bit text at half the offset, else UTF-16 text.
+                    uint fc = BitConverter.ToUInt32(table, pieceTable + (pieceCount + 1) * 4 + piece * 8 + 2);
+                    int offset = (int)(fc & 0x3FFFFFFF);
+                    content.Append((fc & 0x40000000) != 0
+                        ? Encoding.GetEncoding(1252).GetString(wordDocument, offset / 2, cpEnd - cpStart)
+                        : Encoding.Unicode.GetString(wordDocument, offset, (cpEnd - cpStart) * 2));
+                }
+            }
+
+            return new string(content.ToString().Select(p_char => char.IsControl(p_char) ? ' ' : p_char).ToArray());
+        }
+
+        private static byte[] ReadDocStream(RootStorage p_document, string p_streamName)
+        {
+            using (CfbStream stream = p_document.OpenStream(p_streamName))
+            using (MemoryStream bytes = new MemoryStream())
+            {
+                stream.CopyTo(bytes);
+                return bytes.ToArray();
+            }
         }
 
         private string DocXParser()
@@ -163,9 +218,9 @@ namespace GlobalIndex.Library.Util
                 // Access body of main document.
                 var body = myDoc.MainDocumentPart.Document.Body;
 
-                // InnerText joins runs and paragraphs without separators, so words in adjacent
-                // paragraphs can run together.
-                contentDoc = body.InnerText;
+                // The paragraphs' texts are joined by spaces, so words in adjacent paragraphs stay
+                // apart.
+                contentDoc = string.Join(" ", body.Descendants<Paragraph>().Select(p_paragraph => p_paragraph.InnerText));
             }
             return contentDoc;
         }

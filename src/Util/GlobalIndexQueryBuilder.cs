@@ -133,9 +133,7 @@ namespace GlobalIndex.Library.Util
             BooleanQuery query = null;
             if (p_markets != null && p_markets.Count > 0)
             {
-                // Markets are matched against the Scope field, the same field BuildScopeQuery
-                // uses.
-                query = BuildBooleanTermQuery(GlobalIndexFields.Scope.ToString(),
+                query = BuildBooleanTermQuery(GlobalIndexFields.Markets.ToString(),
                     String.Join(" ", p_markets), Occur.SHOULD);
             }
             return query;

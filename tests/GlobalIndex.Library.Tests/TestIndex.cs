@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using GlobalIndex.Library.Index;
 using GlobalIndex.Library.Search;
 using GlobalIndex.Library.Util;
@@ -14,13 +15,16 @@ namespace GlobalIndex.Library.Tests
     /// </summary>
     internal static class TestIndex
     {
-        static TestIndex()
+        /// <summary>
+        /// Removes the index, for tests that need to start without one.
+        /// </summary>
+        internal static void Clear()
         {
-            // Each run starts from an empty index.
             if (Directory.Exists("Index"))
             {
                 Directory.Delete("Index", true);
             }
+            GlobalIndexDirectoryManager.IndexDirectory.ResetIndexDirectory();
         }
 
         internal static GlobalIndexDocument Record(string p_id, string p_data, string p_markets = "pt", string p_scope = "public",
@@ -86,6 +90,14 @@ namespace GlobalIndex.Library.Tests
             {
                 searcher.Close();
             }
+        }
+
+        /// <summary>
+        /// The NIEIds of the hits, in id order.
+        /// </summary>
+        internal static string[] Ids(GlobalIndexQueryParameter p_parameters)
+        {
+            return Search(p_parameters).Results.Select(p_item => p_item.NieId).OrderBy(p_id => p_id).ToArray();
         }
     }
 }
