@@ -140,7 +140,7 @@ namespace GlobalIndex.Library.Search
                         GlobalIndexResultPaginator.Paginate(documents, query.StartIdx, query.EndIdx);
                     }
 
-                    ret = GlobalIndexTransformers.Transform(documents);
+                    ret = GlobalIndexTransformers.Transform(documents, _searcher);
                     break;
 
                 case GlobalIndexSearchMode.TopFieldDocs:
@@ -151,7 +151,7 @@ namespace GlobalIndex.Library.Search
                         GlobalIndexResultPaginator.Paginate(fieldDocs, query.StartIdx, query.EndIdx);
                     }
 
-                    ret = GlobalIndexTransformers.Transform(fieldDocs);
+                    ret = GlobalIndexTransformers.Transform(fieldDocs, _searcher);
                     break;
             }
 
@@ -323,26 +323,21 @@ namespace GlobalIndex.Library.Search
         }
 
         /// <summary>
-        /// Opens its own index reader to load the stored documents and closes it after the loop.
+        /// Loads the stored documents through the searcher that found the hits.
         /// </summary>
         private List<string> TransformTopDocs(TopDocs topDocs)
         {
             List<string> ret = new List<string>();
-            GlobalIndexReader reader = null;
 
             if (topDocs != null && topDocs.ScoreDocs != null)
             {
-                reader = new GlobalIndexReader();
-
                 GlobalIndexDocument doc;
 
                 foreach (var s in topDocs.ScoreDocs)
                 {
-                    doc = new GlobalIndexDocument(reader.GetDocument(s.Doc));
+                    doc = new GlobalIndexDocument(_searcher.Doc(s.Doc));
                     ret.Add(doc.GetField(GlobalIndexFields.NIEId).StringValue);
                 }
-
-                reader.Close();
             }
 
             return ret;

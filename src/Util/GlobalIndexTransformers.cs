@@ -1,4 +1,3 @@
-using GlobalIndex.Library.Reader;
 using GlobalIndex.Library.Search;
 using Lucene.Net.Documents;
 using Lucene.Net.Search;
@@ -7,43 +6,39 @@ namespace GlobalIndex.Library.Util
 {
     public static class GlobalIndexTransformers
     {
-        public static GlobalIndexSearchResult Transform(TopFieldDocs topFieldDocs)
+        public static GlobalIndexSearchResult Transform(TopFieldDocs topFieldDocs, IndexSearcher searcher)
         {
             GlobalIndexSearchResult globalIndexSearchResult = null;
 
             if (topFieldDocs is object && topFieldDocs.ScoreDocs is object)
             {
                 globalIndexSearchResult = new GlobalIndexSearchResult(topFieldDocs.TotalHits);
-                GlobalIndexReader reader = new GlobalIndexReader();
 
                 foreach (ScoreDoc hit in topFieldDocs.ScoreDocs)
                 {
-                    GlobalIndexDocument luceneDoc = new GlobalIndexDocument(reader.GetDocument(hit.Doc));
+                    GlobalIndexDocument luceneDoc = new GlobalIndexDocument(searcher.Doc(hit.Doc));
                     GlobalIndexSearchResultItem globalIndexSearchResultItem = Transform(luceneDoc, GlobalIndexResultScorer.score(topFieldDocs.MaxScore, hit.Score));
                     globalIndexSearchResult.AddResultItem(globalIndexSearchResultItem);
                 }
-                reader.Close();
             }
 
             return globalIndexSearchResult;
         }
 
-        public static GlobalIndexSearchResult Transform(TopDocs topDocs)
+        public static GlobalIndexSearchResult Transform(TopDocs topDocs, IndexSearcher searcher)
         {
             GlobalIndexSearchResult globalIndexSearchResult = new GlobalIndexSearchResult(0);
 
             if (topDocs is object && topDocs.ScoreDocs is object)
             {
                 globalIndexSearchResult.TotalResults = topDocs.TotalHits;
-                GlobalIndexReader reader = new GlobalIndexReader();
 
                 foreach (ScoreDoc hit in topDocs.ScoreDocs)
                 {
-                    GlobalIndexDocument luceneDoc = new GlobalIndexDocument(reader.GetDocument(hit.Doc));
+                    GlobalIndexDocument luceneDoc = new GlobalIndexDocument(searcher.Doc(hit.Doc));
                     GlobalIndexSearchResultItem globalIndexSearchResultItem = Transform(luceneDoc, GlobalIndexResultScorer.score(topDocs.MaxScore, hit.Score));
                     globalIndexSearchResult.AddResultItem(globalIndexSearchResultItem);
                 }
-                reader.Close();
             }
 
             return globalIndexSearchResult;

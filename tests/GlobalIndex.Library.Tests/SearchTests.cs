@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Fenlalio.CommonLibrary.Collections;
 using GlobalIndex.Library.Exceptions;
@@ -112,6 +113,42 @@ namespace GlobalIndex.Library.Tests
             });
 
             Assert.Equal(new[] { "901" }, ids);
+            searcher.Close();
+        }
+
+        [Fact]
+        public void OpenSearcherReturnsTheRecordsOfItsOwnPointInTimeAfterMerges()
+        {
+            TestIndex.Clear();
+            TestIndex.Write(
+                TestIndex.Record("1201", "granite quarry"),
+                TestIndex.Record("1202", "marble quarry"),
+                TestIndex.Record("1203", "granite wall"));
+            var searcher = new GlobalIndexSearcher(true);
+            Func<GlobalIndexSearchMode, string[]> granite = p_mode => searcher.Search(TestIndex.Words("granite"), p_mode)
+                .Results.Select(p_item => p_item.NieId).OrderBy(p_id => p_id).ToArray();
+            Assert.Equal(new[] { "1201", "1203" }, granite(GlobalIndexSearchMode.TopDocs));
+
+            var writer = new GlobalIndexWriter();
+            writer.DeleteDocument("1201");
+            writer.Commit();
+            for (int i = 0; i < 12; i++)
+            {
+                writer.IndexDocument(TestIndex.Record("13" + i.ToString("00"), "basalt"));
+                writer.WaitForMerges();
+                writer.Commit();
+            }
+            writer.WaitForMerges();
+            writer.Commit();
+            writer.CloseIndexWriter();
+
+            Assert.Equal(new[] { "1201", "1203" }, granite(GlobalIndexSearchMode.TopDocs));
+            Assert.Equal(new[] { "1201", "1203" }, granite(GlobalIndexSearchMode.TopFieldDocs));
+            Assert.Equal(new[] { "1203" }, searcher.ManagementConsoleGetItemsNotIndexedSearch(new ManagementConsoleSearch
+            {
+                Scope = new CustomList<string> { "public" },
+                NIEIds = new CustomList<long> { 1203 }
+            }));
             searcher.Close();
         }
 
