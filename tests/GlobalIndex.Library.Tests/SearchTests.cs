@@ -134,7 +134,7 @@ namespace GlobalIndex.Library.Tests
             writer.Commit();
             for (int i = 0; i < 12; i++)
             {
-                writer.IndexDocument(TestIndex.Record("13" + i.ToString("00"), "basalt"));
+                writer.IndexDocument(TestIndex.Record("12" + (10 + i), "basalt"));
                 writer.WaitForMerges();
                 writer.Commit();
             }
