@@ -67,8 +67,13 @@ namespace GlobalIndex.Library.Reader
 
         public void ReOpen()
         {
-            // Returns a new reader if the index changed. The previous reader is not closed here.
-            _indexReader = _indexReader.Reopen(true);
+            // Returns a new reader if the index changed; the previous reader is then closed.
+            IndexReader reopenedReader = _indexReader.Reopen(true);
+            if (reopenedReader != _indexReader)
+            {
+                _indexReader.Close();
+            }
+            _indexReader = reopenedReader;
         }
 
         public void Close()

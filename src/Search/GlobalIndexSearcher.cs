@@ -253,8 +253,7 @@ namespace GlobalIndex.Library.Search
                             p_managementIndexSearch.UserCode)
                     }, false);
 
-            // The collector is reused on retry, so any hits gathered before the failure stay in
-            // it.
+            // The retry gets a new collector, so no hit gathered before the failure stays.
             var collector = TopScoreDocCollector.Create(MANAGEMENT_MAX_RESULTS, false);
 
             try
@@ -267,6 +266,7 @@ namespace GlobalIndex.Library.Search
                 LogHelper.Instance.Error(string.Format("Catched an IO error! The searcher will be reseted and started again.\nMessage: {0}", ex.Message));
                 ResetSearcher();
 
+                collector = TopScoreDocCollector.Create(MANAGEMENT_MAX_RESULTS, false);
                 _searcher.Search(query, collector);
                 return TransformTopDocs(collector);
             }

@@ -83,10 +83,16 @@ namespace GlobalIndex.Library.Util
         {
             string contentDoc = string.Empty;
 
-            // The loaded PDDocument is never closed here.
             PDDocument pdfDocument = PDDocument.load(_filePath);
-            PDFTextStripper stripper = new PDFTextStripper();
-            contentDoc = stripper.getText(pdfDocument);
+            try
+            {
+                PDFTextStripper stripper = new PDFTextStripper();
+                contentDoc = stripper.getText(pdfDocument);
+            }
+            finally
+            {
+                pdfDocument.close();
+            }
 
             return contentDoc;
         }

@@ -145,12 +145,19 @@ namespace GlobalIndex.Library.Util
             // The non-short-circuit | makes every builder run and add its clauses. With || the
             // first true result would skip the rest. The method returns null only when no builder
             // added anything.
-            if (!(BuildAllWords2SearchQuery(booleanQuery, p_searchFilters.AllWords2Search)
+            Boolean wordsToFind = BuildAllWords2SearchQuery(booleanQuery, p_searchFilters.AllWords2Search)
             | BuildExactPhrase2SearchQuery(booleanQuery, p_searchFilters.ExactPhrase2Search)
-            | BuildOneOrMoreWords2SearchQuery(booleanQuery, p_searchFilters.OneOrMoreWords2Search)
+            | BuildOneOrMoreWords2SearchQuery(booleanQuery, p_searchFilters.OneOrMoreWords2Search);
+            if (!(wordsToFind
                 | BuildWordsToExclude2SearchQuery(booleanQuery, p_searchFilters.WordsToExclude2Search)))
             {
                 return null;
+            }
+            // MUST_NOT clauses alone match nothing, so the excluded words are then taken out of
+            // every document.
+            if (!wordsToFind)
+            {
+                booleanQuery.Add(new MatchAllDocsQuery(), Occur.MUST);
             }
             return booleanQuery;
         }
@@ -166,8 +173,8 @@ namespace GlobalIndex.Library.Util
         /// <summary>
         /// Each whitespace-separated entry becomes its own exact phrase, added as MUST_NOT. For
         /// example, "foo-bar baz" excludes the phrase made from the analyzed terms of "foo-bar" and
-        /// also excludes "baz". A result that holds only MUST_NOT clauses matches nothing in Lucene
-        /// unless another clause is also present.
+        /// also excludes "baz". When no words to find are given, BuildDataQuery adds a clause that
+        /// matches every document, since MUST_NOT clauses alone match nothing in Lucene.
         /// </summary>
         private Boolean BuildWordsToExclude2SearchQuery(BooleanQuery p_parentBooleanQuery, GlobalIndexStringWrapper p_wordsToExclude2Search)
         {
@@ -375,6 +382,7 @@ namespace GlobalIndex.Library.Util
             }
             finally
             {
+                if (termEnum != null) termEnum.Dispose();
                 if (indexReader != null) indexReader.Dispose();
             }
             // When nothing in the index has the prefix, the literal token is used. The phrase then

@@ -6,7 +6,7 @@ namespace GlobalIndex.Library.Util
 
         public bool HasValue
         {
-            get { return !IsEmptyOrNull || !IsNullOrWhiteSpace; }
+            get { return !IsEmptyOrNull && !IsNullOrWhiteSpace; }
         }
 
         public bool IsEmptyOrNull

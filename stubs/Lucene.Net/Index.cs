@@ -207,7 +207,7 @@ namespace Lucene.Net.Index
     /// <summary>
     /// Term is the current term, null past the end; Next() is false at the end of the index.
     /// </summary>
-    public sealed class TermEnum
+    public sealed class TermEnum : IDisposable
     {
         private readonly IEnumerator<Term> _terms;
 
@@ -223,6 +223,11 @@ namespace Lucene.Net.Index
         {
             Term = _terms.MoveNext() ? _terms.Current : null;
             return Term != null;
+        }
+
+        public void Dispose()
+        {
+            _terms.Dispose();
         }
     }
 }

@@ -64,6 +64,14 @@ namespace Lucene.Net.Search
         }
     }
 
+    public sealed class MatchAllDocsQuery : Query
+    {
+        public MatchAllDocsQuery()
+            : base(new L48Search.MatchAllDocsQuery())
+        {
+        }
+    }
+
     public sealed class PrefixQuery : Query
     {
         public PrefixQuery(Term p_prefix)

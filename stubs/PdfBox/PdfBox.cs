@@ -22,6 +22,11 @@ namespace org.pdfbox.pdmodel
         {
             return new PDDocument(PdfDocument.Open(File.ReadAllBytes(p_fileName)));
         }
+
+        public void close()
+        {
+            Document.Dispose();
+        }
     }
 }
 

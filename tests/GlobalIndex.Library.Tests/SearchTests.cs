@@ -25,6 +25,11 @@ namespace GlobalIndex.Library.Tests
             parameters.WordsToExclude2Search = new GlobalIndexStringWrapper("pear");
             Assert.Equal(new[] { "501", "503" }, TestIndex.Ids(parameters));
 
+            parameters = TestIndex.Words(string.Empty);
+            parameters.WordsToExclude2Search = new GlobalIndexStringWrapper("pear");
+            parameters.UserCode = new GlobalIndexStringWrapper("U3");
+            Assert.Equal(new[] { "503" }, TestIndex.Ids(parameters));
+
             parameters = TestIndex.Words("orchard");
             parameters.Scope = new CustomList<string> { "private" };
             Assert.Equal(new[] { "502" }, TestIndex.Ids(parameters));
