@@ -7,6 +7,7 @@ using System.Linq;
 using Fenlalio.CommonLibrary.Collections;
 using GlobalIndex.Library.Search;
 using GlobalIndex.Library.Analysis;
+using GlobalIndex.Library.Index;
 
 namespace GlobalIndex.Library.Util
 {
@@ -42,11 +43,11 @@ namespace GlobalIndex.Library.Util
             Query queryUser = BuildUserQuery(p_searchFilters.UserCode);
             Query queryNIEId = BuildNIEIds(p_searchFilters.NIEIds);
 
-            // The search type is always required: "1" for a global search, "2" for a group search.
+            // The search type is always required: Global for a global search, Management otherwise.
             // Because of this, the result is never empty even when every other filter is absent.
             Query queryGlobalOrGroupSearch = new TermQuery(
                     new Term(GlobalIndexFields.GlobalIndexSearchType.ToString(),
-                    p_isGlobalSearch ? "1" : "2"));
+                    p_isGlobalSearch ? GlobalIndexSearchType.Global : GlobalIndexSearchType.Management));
 
             parentBooleanQuery = new BooleanQuery();
 

@@ -1,5 +1,6 @@
 using GlobalIndex.Library.Configuration;
 using GlobalIndex.Library.Exceptions;
+using GlobalIndex.Library.Index;
 using GlobalIndex.Library.Search;
 using Lucene.Net.QueryParsers;
 using System.Collections.Generic;
@@ -105,7 +106,7 @@ namespace GlobalIndex.Library.Util
             if (userQueryTerm.HasValue)
                 queryTerms.Add(userQueryTerm);
 
-            queryTerms.Add(new GlobalIndexStringWrapper(ApplyQueryFieldName(IsGlobalSearch ? "1" : "2", GlobalIndexFields.GlobalIndexSearchType)));
+            queryTerms.Add(new GlobalIndexStringWrapper(ApplyQueryFieldName(IsGlobalSearch ? GlobalIndexSearchType.Global : GlobalIndexSearchType.Management, GlobalIndexFields.GlobalIndexSearchType)));
 
             if (!queryTerms.IsNullOrEmpty())
             {
