@@ -10,7 +10,7 @@ namespace GlobalIndex.Library.Util
         {
             GlobalIndexSearchResult globalIndexSearchResult = null;
 
-            if (topFieldDocs is object && topFieldDocs.ScoreDocs is object)
+            if (topFieldDocs != null && topFieldDocs.ScoreDocs != null)
             {
                 globalIndexSearchResult = new GlobalIndexSearchResult(topFieldDocs.TotalHits);
 
@@ -29,7 +29,7 @@ namespace GlobalIndex.Library.Util
         {
             GlobalIndexSearchResult globalIndexSearchResult = new GlobalIndexSearchResult(0);
 
-            if (topDocs is object && topDocs.ScoreDocs is object)
+            if (topDocs != null && topDocs.ScoreDocs != null)
             {
                 globalIndexSearchResult.TotalResults = topDocs.TotalHits;
 
@@ -48,7 +48,7 @@ namespace GlobalIndex.Library.Util
         {
             GlobalIndexSearchResultItem globalIndexSearchResultItem = null;
 
-            if (document is object)
+            if (document != null)
             {
                 globalIndexSearchResultItem = new GlobalIndexSearchResultItem()
                 {
