@@ -210,7 +210,7 @@ namespace GlobalIndex.Library.Util
             markets2Search = BuildQueryTerm(_queryParameter.Markets, GlobalIndexQueryOperators.Or);
             scope2Search = BuildQueryTerm(_queryParameter.Scope, GlobalIndexQueryOperators.Or);
             company2Search = BuildQueryTerm(_queryParameter.CompanyCode, GlobalIndexQueryOperators.Or, FieldQueryTerm.Company2Search);
-            user2Search = BuildQueryTerm(_queryParameter.UserCode, GlobalIndexQueryOperators.Or, FieldQueryTerm.Company2Search);
+            user2Search = BuildQueryTerm(_queryParameter.UserCode, GlobalIndexQueryOperators.Or, FieldQueryTerm.User2Search);
         }
 
         private GlobalIndexStringWrapper BuildQueryTerm(GlobalIndexStringWrapper rawTermText, GlobalIndexQueryOperators operation, FieldQueryTerm fieldQueryTerm)
@@ -246,14 +246,14 @@ namespace GlobalIndex.Library.Util
             {
                 termTokens = TreatQueryTerms(termTokens, fieldQueryTerm);
                 string tokensConcatenatedByOperator = ApplyOperator(termTokens, operation);
-                string tokensConcatenaatedByOperatortWrapped = tokensConcatenatedByOperator;
+                string tokensConcatenatedByOperatorWrapped = tokensConcatenatedByOperator;
 
                 if (operation != GlobalIndexQueryOperators.Exclude)
                 {
-                    tokensConcatenaatedByOperatortWrapped = SurroundWithParentesis(tokensConcatenatedByOperator);
+                    tokensConcatenatedByOperatorWrapped = SurroundWithParentesis(tokensConcatenatedByOperator);
                 }
 
-                queryTermText.Append(tokensConcatenaatedByOperatortWrapped);
+                queryTermText.Append(tokensConcatenatedByOperatorWrapped);
             }
 
             return queryTermText.ToString();
