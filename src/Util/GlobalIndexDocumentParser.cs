@@ -49,11 +49,7 @@ namespace GlobalIndex.Library.Util
 
         public String ParsedDocumentContent()
         {
-            string contentDoc = string.Empty;
-
-            contentDoc = GetDocumentContent();
-
-            return contentDoc;
+            return GetDocumentContent();
         }
 
         #region Private Methods
@@ -101,16 +97,13 @@ namespace GlobalIndex.Library.Util
         {
             try
             {
-                string contentDoc = string.Empty;
                 XmlDocument xDocument = new XmlDocument();
                 // With no resolver set, external DTDs and entities are not fetched while the file
                 // loads.
                 xDocument.XmlResolver = null;
                 xDocument.Load(_filePath);
                 // The text from each top-level node is followed by a space.
-                contentDoc = XmlParser(xDocument.ChildNodes);
-
-                return contentDoc;
+                return XmlParser(xDocument.ChildNodes);
             }
             catch (Exception ex)
             {

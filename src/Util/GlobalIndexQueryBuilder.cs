@@ -320,9 +320,9 @@ namespace GlobalIndex.Library.Util
                  IEnumerable<String[]> p_termsSeparatedByWhitespaceAndAnalyzed, Occur p_occur)
         {
             BooleanQuery query = null;
-            // Count<string[]>() enumerates the sequence. The sequence is a materialized
+            // Count() enumerates the sequence. The sequence is a materialized
             // LinkedList, so enumerating it again in the loop is harmless.
-            if (p_termsSeparatedByWhitespaceAndAnalyzed != null && p_termsSeparatedByWhitespaceAndAnalyzed.Count<string[]>() > 0)
+            if (p_termsSeparatedByWhitespaceAndAnalyzed != null && p_termsSeparatedByWhitespaceAndAnalyzed.Count() > 0)
             {
                 query = new BooleanQuery();
                 foreach (String[] terms in p_termsSeparatedByWhitespaceAndAnalyzed)

@@ -90,7 +90,7 @@ namespace GlobalIndex.Library.Util
 
                 foreach (XmlNode stopWordNode in stopWordElements)
                 {
-                    currentStopWord = stopWordNode.InnerText.ToString();
+                    currentStopWord = stopWordNode.InnerText;
                     if (!stopWords.ContainsKey(currentStopWord))
                         stopWords.Add(currentStopWord, currentStopWord);
                     if (!allStopWords.ContainsKey(currentStopWord))
